@@ -39,19 +39,19 @@ namespace ProductInName
         }
         public static void Log(string log)
         {
-            var old = FileLog.logPath;
-            FileLog.logPath = MODULE_HOME+"output.log.txt";
+            var old = FileLog.LogWriter;
+            using (FileLog.LogWriter = File.AppendText(MODULE_HOME+"output.log.txt"))
             FileLog.Log(DateTime.Now.ToString() + "[INFO]: " + log);
-            // FileLog.logPath is shared Harmony state, so the previous path is restored after each
+            // FileLog.LogWriter is shared Harmony state, so the previous writer is restored after each
             // write to keep other users of FileLog writing to their own file.
-            FileLog.logPath = old;
+            FileLog.LogWriter = old;
         }
         public static void ERROR(string log)
         {
-            var old = FileLog.logPath;
-            FileLog.logPath = MODULE_HOME+ "output.log.txt";
+            var old = FileLog.LogWriter;
+            using (FileLog.LogWriter = File.AppendText(MODULE_HOME+ "output.log.txt"))
             FileLog.Log(DateTime.Now.ToString()+ "[ERROR]: " + log);
-            FileLog.logPath = old;
+            FileLog.LogWriter = old;
         }
     }
 
